@@ -191,9 +191,8 @@ public class AIController : CatController
             if (nearestFarm == null) continue;
 
             var dir = nearestFarm.transform.position - OwnerCat.transform.position;
-            // A farm counts as near when either axis is within 8 units, so an offset of (3, 30)
-            // qualifies.
-            if (Mathf.Abs(dir.x) < 8f || Mathf.Abs(dir.y) < 8f)
+            // A farm counts as near when both axes are within 8 units.
+            if (Mathf.Abs(dir.x) < 8f && Mathf.Abs(dir.y) < 8f)
             {
                 AIState = AIState.Farming;
 
@@ -249,8 +248,7 @@ public class AIController : CatController
     {
         if (!turnBack)
         {
-            Quaternion angle = (Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(-45, 45)) * Quaternion.Euler(direction));
-            newDirection = angle.eulerAngles;
+            newDirection = Quaternion.Euler(0f, 0f, UnityEngine.Random.Range(-45, 45)) * direction;
         }
         else
         {
