@@ -1,0 +1,1 @@
+public enum CatState { Normal, Invisible, Dead }

@@ -1,0 +1,4 @@
+public class UIToastContext
+{
+    public string Txt;
+}
