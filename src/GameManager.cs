@@ -12,7 +12,7 @@ public class GameManager : MonoBehaviour
 
     // The arena runs from -ArenaSize to ArenaSize on both axes.
     public float ArenaSize = 40;
-    public int AICatCount = 9;
+    public int AICatCount = 14;
     public int FarmCount = 30;
 
     Cat playerCat;
