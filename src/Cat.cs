@@ -29,7 +29,6 @@ public class Cat : MonoBehaviour
 
     public bool ArrowActive
     {
-        get => arrow.gameObject.activeSelf;
         set => arrow.gameObject.SetActive(value);
     }
 

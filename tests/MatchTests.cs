@@ -15,11 +15,13 @@ public class MatchTests
         Assert.NotNull(GameObject.Find("FightPanel"));
         Assert.True(player.transform.position == Vector3.zero);
         Assert.NotNull(player.GetComponent<PlayerController>());
-        Assert.True(player.ArrowActive);
+        var arrow = player.transform.Find("Arrow");
+        Assert.True(arrow.gameObject.activeSelf);
+        Assert.True(arrow.localPosition == new Vector3(0, 0, -2));
         var aiCats = CatsMgr.Instance.Cats.Where(cat => cat != player).ToList();
         Assert.Equal(9, aiCats.Count);
         Assert.All(aiCats, cat => Assert.NotNull(cat.GetComponent<AIController>()));
-        Assert.All(aiCats, cat => Assert.False(cat.ArrowActive));
+        Assert.All(aiCats, cat => Assert.False(cat.transform.Find("Arrow").gameObject.activeSelf));
         Assert.Equal(30, FarmsMgr.Instance.Farms.Count);
 
         Game.Click("FightPanel/SkillBtn");
