@@ -52,7 +52,8 @@ public class AITests
     [Fact]
     public void TargettingCatPunchesASmallerCatNextToIt()
     {
-        Game.StartMatch();
+        // The player's cat, 85 away, stays out of the AI cat's reach in the 5 s it may wander after the punch.
+        Game.StartMatch().transform.position = new Vector3(40, 40, 0);
         var ai = SpawnAICat(-20, -20, exp: 150);
         var smaller = Game.SpawnCat(-18, -20);
         ai.AIState = AIState.Targetting;
