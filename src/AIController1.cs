@@ -51,6 +51,7 @@ public class AIController1 : CatController
             else if(AIState == AIState.Farming)
             {
                 if (NearestFarm == null || !NearestFarm.gameObject.activeSelf) NearestFarm = FarmsMgr.Instance.GetNearestFarm(OwnerCat.transform.position);
+                if (NearestFarm == null) { AIState = AIState.Idle; return; }
 
                 NextDirection = NearestFarm.transform.position - OwnerCat.transform.position;
                 CurrentDirection = getCurrentDirection();
@@ -61,6 +62,7 @@ public class AIController1 : CatController
             {
                 if (NearestCat == null || !NearestCat.gameObject.activeSelf || NearestCat.CatState == CatState.Dead)
                     NearestCat = CatsMgr.Instance.GetNearestCat(OwnerCat);
+                if (NearestCat == null) { AIState = AIState.Idle; return; }
 
                 NextDirection = NearestCat.transform.position - OwnerCat.transform.position;
 
@@ -137,7 +139,7 @@ public class AIController1 : CatController
             NearestFarm = FarmsMgr.Instance.GetNearestFarm(OwnerCat.transform.position);
             // Within 5 units of a farm the cat switches to Targetting; otherwise Idle and Farming
             // are each 5 in 10.
-            if (Vector2.Distance(NearestFarm.transform.position, OwnerCat.transform.position) < 5f)
+            if (NearestFarm != null && Vector2.Distance(NearestFarm.transform.position, OwnerCat.transform.position) < 5f)
             {
                 AIState = AIState.Targetting;
             }

@@ -52,7 +52,7 @@ public class AIController_OLD : CatController {
 
                 if (AIState == AIState.Idle && direction == Vector2.zero)
                 {
-                    movementDicisionTimer = 0;
+                    movementDicisionTimer = MOVEMENT_DECISION_RATE;
                     movementAI();
                 }
             }

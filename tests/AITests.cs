@@ -63,4 +63,30 @@ public class AITests
         Assert.Equal(CatState.Dead, smaller.CatState);
         Assert.Equal(150 + 50, ai.OwnerCat.EXP);
     }
+
+    [Theory]
+    [InlineData(AIState.Farming)]
+    [InlineData(AIState.Targetting)]
+    public void AIController1WithNoFarmAndNoLiveCatWanders(AIState state)
+    {
+        Game.StartMatch().CatState = CatState.Dead;
+        var ai = Game.SpawnCat(0, 0).gameObject.AddComponent<AIController1>();
+        ai.AIState = state;
+
+        Game.Frames(30);
+        Assert.Equal(AIState.Idle, ai.AIState);
+        // After 1 s the state coroutine looks for a farm and finds none.
+        Game.Frames(90);
+        Assert.True(ai.transform.position != Vector3.zero);
+    }
+
+    [Fact]
+    public void IdleAIControllerOldWithNoHeadingChoosesOne()
+    {
+        Game.StartMatch();
+        var ai = Game.SpawnCat(0, 0).gameObject.AddComponent<AIController_OLD>();
+
+        Game.Frames(30);
+        Assert.True((Vector2)Game.Field(ai, "newDirection").GetValue(ai) != Vector2.zero);
+    }
 }
