@@ -162,7 +162,7 @@ public class AIController : CatController
             }
             else
             {
-                if (AIState == AIState.Farming) AIState = AIState.Idle;
+                if (AIState != AIState.Farming) AIState = AIState.Idle;
             }
         }
     }

@@ -32,7 +32,7 @@ public class AdsMgr
 
     public void ShowAd(ShowOptions showOptions)
     {
-        if (Advertisement.IsReady())
+        if (Advertisement.IsReady(ADS_PLACEMENT))
         {
             Advertisement.Show(ADS_PLACEMENT, showOptions);
         }

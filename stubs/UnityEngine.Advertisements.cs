@@ -19,7 +19,7 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string gameId, bool testMode) => initialized = true;
 
-        public static bool IsReady() => initialized;
+        public static bool IsReady(string placementId) => initialized;
 
         public static void Show(string placementId, ShowOptions showOptions) => showOptions.resultCallback?.Invoke(ShowResult.Skipped);
     }
