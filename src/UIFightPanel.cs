@@ -116,23 +116,23 @@ public class UIFightPanel : UI
     }
 
 
-    private void onSkillCoolTimeChanged(float arg1, float arg2)
+    private void onSkillCoolTimeChanged(float remainingCoolTime, float skillCoolTime)
     {
         // Zero or less means the cooldown is over; otherwise 3 of 6 gives a fill of 0.5.
-        if (arg1 <= 0)
+        if (remainingCoolTime <= 0)
         {
             skillCoolImage.fillAmount = 0;
             return;
         }
 
-        skillCoolImage.fillAmount = arg1 / arg2;
+        skillCoolImage.fillAmount = remainingCoolTime / skillCoolTime;
     }
 
-    void OnCatExpChanged(float f)
+    void OnCatExpChanged(float exp)
     {
         // Every 100 EXP is one level: 250 shows level 3 with the slider at 0.5.
-        ExpTxt.text = ConfigManager.Instance.GetText(3) + " " + ((int) f / 100 + 1);
-        Slider.value = f % 100 / 100;
+        ExpTxt.text = ConfigManager.Instance.GetText(3) + " " + ((int) exp / 100 + 1);
+        Slider.value = exp % 100 / 100;
     }
     
     
