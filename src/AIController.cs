@@ -296,8 +296,7 @@ public class AIController : CatController
             {
                 // In an attacking campaign the cat backs straight away and pauses 0.1–0.4 s
                 // without striking.
-                var newPos = -dir;
-                newDirection = newPos;
+                newDirection = -dir;
                 newDirection = newDirection.normalized;
                 StartCoroutine(AttackTurner(UnityEngine.Random.Range(0.1f, 0.4f), false));
             }
